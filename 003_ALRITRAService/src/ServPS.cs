@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Management;
 using System.Management.Automation;
-using System.Management.Automation.Runspaces;
 using System.Text;
 using System.Timers;
 using Topshelf;

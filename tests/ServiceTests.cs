@@ -1,0 +1,119 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using ALRITRA.Service;
+using Xunit;
+
+namespace ALRITRA.Tests
+{
+    // ServPS with a working folder that stands for the install folder. Without MONO_IOMAP its paths (folder + "\\name")
+    // are file names in the folder above, so the working folder is a subfolder of the test's temp folder.
+    public class ServiceTests : IDisposable
+    {
+        readonly string _root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
+        readonly string _oldDir = Directory.GetCurrentDirectory();
+        readonly TextWriter _oldOut = Console.Out;
+        readonly StringWriter _log = new StringWriter();
+        readonly ServPS _service = new ServPS();
+        readonly string _dir;
+        bool _started;
+
+        public ServiceTests()
+        {
+            _dir = Directory.CreateDirectory(Path.Combine(_root, "svc")).FullName;
+            Directory.SetCurrentDirectory(_dir);
+            Console.SetOut(_log);
+        }
+
+        public void Dispose()
+        {
+            if (_started) _service.stop();
+            Console.SetOut(_oldOut);
+            Directory.SetCurrentDirectory(_oldDir);
+            Directory.Delete(_root, true);
+        }
+
+        string InDir(string name) => _dir + "\\" + name;
+
+        void Start()
+        {
+            File.WriteAllText(Path.Combine(_root, "in.ps1"), "Write-Output 'hello'");
+            new StringCipher().EncryptFile(Path.Combine(_root, "in.ps1"), InDir("pqv13_12.dat"));
+            Assert.True(_service.start());
+            _started = true;
+        }
+
+        object Call(string method, params object[] args) =>
+            typeof(ServPS).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(_service, args);
+
+        void WriteSysXml(string slKey, string sysKey) =>
+            File.WriteAllText(InDir("sys.xml"), "<SYSINFO><SLkey>" + slKey + "</SLkey><syskey>" + sysKey + "</syskey></SYSINFO>");
+
+        static string Run(string args)
+        {
+            var info = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ALRITRA.Service.EXE") + "\" " + args)
+            { UseShellExecute = false, RedirectStandardOutput = true };
+            using (var p = Process.Start(info))
+            {
+                var output = p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
+                Assert.Equal(0, p.ExitCode);
+                return output;
+            }
+        }
+
+        [Fact]
+        public void StartNeedsTheEncryptedScript()
+        {
+            Assert.Throws<FileNotFoundException>(() => _service.start());
+            Start();
+            Assert.Contains("service Started", _log.ToString());
+        }
+
+        [Fact]
+        public void EncryptFileMakesWhatDecryptFileReads()
+        {
+            var cipher = new StringCipher();
+            File.WriteAllText("plain.ps1", "Get-Date\nWrite-Output 'é'");
+            cipher.EncryptFile("plain.ps1", "script.dat");
+            Assert.NotEqual(File.ReadAllBytes("plain.ps1"), File.ReadAllBytes("script.dat"));
+            Assert.Equal("Get-Date\nWrite-Output 'é'", cipher.DecryptFile("script.dat"));
+            Assert.Equal("Encryption failed!", Assert.Throws<Exception>(() => cipher.EncryptFile("missing.ps1", "out.dat")).Message);
+        }
+
+        [Theory]
+        [InlineData(null)]
+        [InlineData("")]
+        [InlineData("AAAAAAAAAAAAAAAAAAAAAA==")]
+        public void LicenceCheckFailsWithoutAValidSyskey(string sysKey)
+        {
+            Start();
+            if (sysKey != null) WriteSysXml("KEY-1", sysKey);
+            Assert.False((bool)Call("validate"));
+        }
+
+        [Fact]
+        public void UnlicensedServiceUninstallsItself()
+        {
+            foreach (var file in new[] { "ALRITRA.Service.EXE", "StandIns.dll", "NLog.dll", "NLog.config" })
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file), Path.Combine(_dir, file));
+            Start();
+            Call("_timer_Elapsed", null, null);
+            Assert.Contains("License Expire Service is Stopped.", _log.ToString());
+            var childLog = Path.Combine(_dir, "ALRITRA.Service.log");
+            for (var i = 0; i < 300 && !(File.Exists(childLog) && File.ReadAllText(childLog).Contains("Uninstall")); i++)
+                Thread.Sleep(100);
+            Assert.Contains("service NorriRiaCryptoStopper removed", File.ReadAllText(childLog));
+        }
+
+        [Fact]
+        public void InstallAndUninstallFromTheCommandLine()
+        {
+            var install = Run("install");
+            Assert.Contains("service NorriRiaCryptoStopper, display name NorriRiaCryptoStopper, description NorriRiaCryptoStopper, start automatic, account asked at install", install);
+            Assert.Contains("service NorriRiaCryptoStopper removed", Run("uninstall"));
+        }
+    }
+}
