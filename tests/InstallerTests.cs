@@ -8,25 +8,31 @@ using Xunit;
 
 namespace ALRITRA.Tests
 {
-    // Installer1 in its real host, Mono's installutil. Its fixed Windows path is, without MONO_IOMAP,
-    // one file name in the working folder.
+    // Installer1 in its real host, Mono's installutil, run without MONO_IOMAP: its fixed Windows path is then one file
+    // name in the working folder. The tests run with MONO_IOMAP=all, so a shell moves sys.xml to that name and back.
     public class InstallerTests : IDisposable
     {
+        const string Script = @"unset MONO_IOMAP
+F='C:\Program Files\CryptoStopper\sys.xml'
+[ -f sys.xml ] && mv sys.xml ""$F""
+mono /usr/lib/mono/4.5/installutil.exe ALRITRA.CustomAction.dll || exit 1
+[ -f ""$F"" ] && mv ""$F"" sys.xml
+exit 0
+";
         readonly string _dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
-        string SysXml => Path.Combine(_dir, @"C:\Program Files\CryptoStopper\sys.xml");
+        string SysXml => Path.Combine(_dir, "sys.xml");
 
         public void Dispose() { Directory.Delete(_dir, true); }
 
         void Install()
         {
-            // installutil takes a leading '/' for an option, so the assembly goes by a relative name
             File.Copy(typeof(Installer1).Assembly.Location, Path.Combine(_dir, "ALRITRA.CustomAction.dll"), true);
-            var info = new ProcessStartInfo("mono", "/usr/lib/mono/4.5/installutil.exe ALRITRA.CustomAction.dll")
-            { WorkingDirectory = _dir, UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+            File.WriteAllText(Path.Combine(_dir, "install.sh"), Script);
+            var info = new ProcessStartInfo("sh", "install.sh") { WorkingDirectory = _dir, UseShellExecute = false };
             using (var p = Process.Start(info))
             {
                 p.WaitForExit();
-                Assert.True(p.ExitCode == 0, p.StandardOutput.ReadToEnd() + p.StandardError.ReadToEnd());
+                Assert.Equal(0, p.ExitCode);
             }
         }
 

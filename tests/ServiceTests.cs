@@ -2,27 +2,29 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
+using System.ServiceModel;
 using System.Threading;
+using System.Xml;
 using ALRITRA.Service;
+using ALRITRA.Service.LicenseServer;
+using Stubs.Servers;
 using Xunit;
 
 namespace ALRITRA.Tests
 {
-    // ServPS with a working folder that stands for the install folder. Without MONO_IOMAP its paths (folder + "\\name")
-    // are file names in the folder above, so the working folder is a subfolder of the test's temp folder.
+    // ServPS with a working folder that stands for the install folder. Its paths (folder + "\\name") need MONO_IOMAP=all,
+    // as when the service runs.
     public class ServiceTests : IDisposable
     {
-        readonly string _root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
+        readonly string _dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
         readonly string _oldDir = Directory.GetCurrentDirectory();
         readonly TextWriter _oldOut = Console.Out;
         readonly StringWriter _log = new StringWriter();
         readonly ServPS _service = new ServPS();
-        readonly string _dir;
         bool _started;
 
         public ServiceTests()
         {
-            _dir = Directory.CreateDirectory(Path.Combine(_root, "svc")).FullName;
             Directory.SetCurrentDirectory(_dir);
             Console.SetOut(_log);
         }
@@ -32,15 +34,15 @@ namespace ALRITRA.Tests
             if (_started) _service.stop();
             Console.SetOut(_oldOut);
             Directory.SetCurrentDirectory(_oldDir);
-            Directory.Delete(_root, true);
+            Directory.Delete(_dir, true);
         }
 
-        string InDir(string name) => _dir + "\\" + name;
+        string InDir(string name) => Path.Combine(_dir, name);
 
         void Start()
         {
-            File.WriteAllText(Path.Combine(_root, "in.ps1"), "Write-Output 'hello'");
-            new StringCipher().EncryptFile(Path.Combine(_root, "in.ps1"), InDir("pqv13_12.dat"));
+            File.WriteAllText("in.ps1", "Write-Output 'hello'");
+            new StringCipher().EncryptFile("in.ps1", "pqv13_12.dat");
             Assert.True(_service.start());
             _started = true;
         }
@@ -114,6 +116,29 @@ namespace ALRITRA.Tests
             var install = Run("install");
             Assert.Contains("service NorriRiaCryptoStopper, display name NorriRiaCryptoStopper, description NorriRiaCryptoStopper, start automatic, account asked at install", install);
             Assert.Contains("service NorriRiaCryptoStopper removed", Run("uninstall"));
+        }
+    
+        [Fact]
+        public void HourlyValidationEmptiesARefusedSyskeyAndLeavesTrialAlone()
+        {
+            using (var server = new ServiceHost(typeof(LicenseServer)))
+            {
+                server.AddServiceEndpoint(typeof(ILicenseServer), new BasicHttpBinding(), new LicenseServerClient().Endpoint.Address.Uri);
+                server.Open();
+                Start();
+                WriteSysXml("KEY-1", "c2tleQ==");
+                Call("_timerCheck_Elapsed", null, null);
+                Assert.Contains("CheckLicense(KEY-1, ", _log.ToString());
+                var doc = new XmlDocument();
+                doc.Load(InDir("sys.xml"));
+                Assert.Equal("", doc.SelectSingleNode("/SYSINFO/syskey").InnerText);
+                Assert.Equal("KEY-1", doc.SelectSingleNode("/SYSINFO/SLkey").InnerText);
+
+                WriteSysXml("TRIAL", "c2tleQ==");
+                var trial = File.ReadAllText(InDir("sys.xml"));
+                Call("_timerCheck_Elapsed", null, null);
+                Assert.Equal(trial, File.ReadAllText(InDir("sys.xml")));
+            }
         }
     }
 }
