@@ -1,5 +1,6 @@
 // The stand-in servers' program: they listen at the addresses in this program's config until Ctrl+C.
 using System;
+using System.Configuration;
 using System.ServiceModel;
 using System.Threading;
 
@@ -10,8 +11,9 @@ namespace Stubs.Servers
         static void Main()
         {
             using (var license = new ServiceHost(typeof(LicenseServer)))
+            using (var update = new ServiceHost(new UpdateServer(ConfigurationManager.AppSettings["releases"])))
             {
-                foreach (var host in new[] { license })
+                foreach (var host in new[] { license, update })
                 {
                     host.Open();
                     Console.WriteLine("Listening at {0}", host.Description.Endpoints[0].Address);
