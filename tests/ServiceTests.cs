@@ -37,8 +37,6 @@ namespace ALRITRA.Tests
             Directory.Delete(_dir, true);
         }
 
-        string InDir(string name) => Path.Combine(_dir, name);
-
         void Start()
         {
             File.WriteAllText("in.ps1", "Write-Output 'hello'");
@@ -51,7 +49,7 @@ namespace ALRITRA.Tests
             typeof(ServPS).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(_service, args);
 
         void WriteSysXml(string slKey, string sysKey) =>
-            File.WriteAllText(InDir("sys.xml"), "<SYSINFO><SLkey>" + slKey + "</SLkey><syskey>" + sysKey + "</syskey></SYSINFO>");
+            File.WriteAllText("sys.xml", "<SYSINFO><SLkey>" + slKey + "</SLkey><syskey>" + sysKey + "</syskey></SYSINFO>");
 
         static string Run(string args)
         {
@@ -100,11 +98,11 @@ namespace ALRITRA.Tests
         public void UnlicensedServiceUninstallsItself()
         {
             foreach (var file in new[] { "ALRITRA.Service.EXE", "StandIns.dll", "NLog.dll", "NLog.config" })
-                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file), Path.Combine(_dir, file));
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file), file);
             Start();
             Call("_timer_Elapsed", null, null);
             Assert.Contains("License Expire Service is Stopped.", _log.ToString());
-            var childLog = Path.Combine(_dir, "ALRITRA.Service.log");
+            const string childLog = "ALRITRA.Service.log";
             for (var i = 0; i < 300 && !(File.Exists(childLog) && File.ReadAllText(childLog).Contains("Uninstall")); i++)
                 Thread.Sleep(100);
             Assert.Contains("service NorriRiaCryptoStopper removed", File.ReadAllText(childLog));
@@ -117,7 +115,7 @@ namespace ALRITRA.Tests
             Assert.Contains("service NorriRiaCryptoStopper, display name NorriRiaCryptoStopper, description NorriRiaCryptoStopper, start automatic, account asked at install", install);
             Assert.Contains("service NorriRiaCryptoStopper removed", Run("uninstall"));
         }
-    
+
         [Fact]
         public void HourlyValidationEmptiesARefusedSyskeyAndLeavesTrialAlone()
         {
@@ -130,14 +128,14 @@ namespace ALRITRA.Tests
                 Call("_timerCheck_Elapsed", null, null);
                 Assert.Contains("CheckLicense(KEY-1, ", _log.ToString());
                 var doc = new XmlDocument();
-                doc.Load(InDir("sys.xml"));
+                doc.Load("sys.xml");
                 Assert.Equal("", doc.SelectSingleNode("/SYSINFO/syskey").InnerText);
                 Assert.Equal("KEY-1", doc.SelectSingleNode("/SYSINFO/SLkey").InnerText);
 
                 WriteSysXml("TRIAL", "c2tleQ==");
-                var trial = File.ReadAllText(InDir("sys.xml"));
+                var trial = File.ReadAllText("sys.xml");
                 Call("_timerCheck_Elapsed", null, null);
-                Assert.Equal(trial, File.ReadAllText(InDir("sys.xml")));
+                Assert.Equal(trial, File.ReadAllText("sys.xml"));
             }
         }
     }
