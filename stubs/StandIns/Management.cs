@@ -15,7 +15,7 @@ namespace System.Management
 
     public class ManagementObject
     {
-        readonly string _path;
+        protected readonly string _path;
 
         public ManagementObject(string path) { _path = path.ToLowerInvariant(); }
 
@@ -53,9 +53,7 @@ namespace System.Management
 
     public class ManagementClass : ManagementObject
     {
-        readonly string _path;
-
-        public ManagementClass(string path) : base(path) { _path = path; }
+        public ManagementClass(string path) : base(path) { }
 
         public ManagementObject[] GetInstances()
         {
