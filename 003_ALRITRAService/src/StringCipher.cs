@@ -21,28 +21,29 @@ namespace ALRITRA.Service
                 byte[] key = UE.GetBytes(password);
 
                 string cryptFile = outputFile;
-                FileStream fsCrypt = new FileStream(cryptFile, FileMode.Create);
+                using (FileStream fsCrypt = new FileStream(cryptFile, FileMode.Create))
+                {
+                    RijndaelManaged RMCrypto = new RijndaelManaged();
 
-                RijndaelManaged RMCrypto = new RijndaelManaged();
-
-                CryptoStream cs = new CryptoStream(fsCrypt,
-                    RMCrypto.CreateEncryptor(key, key),
-                    CryptoStreamMode.Write);
-
-                FileStream fsIn = new FileStream(inputFile, FileMode.Open);
-
-                int data;
-                while ((data = fsIn.ReadByte()) != -1)
-                    cs.WriteByte((byte)data);
+                    using (CryptoStream cs = new CryptoStream(fsCrypt,
+                        RMCrypto.CreateEncryptor(key, key),
+                        CryptoStreamMode.Write))
+                    using (FileStream fsIn = new FileStream(inputFile, FileMode.Open))
+                    {
+                        int data;
+                        while ((data = fsIn.ReadByte()) != -1)
+                            cs.WriteByte((byte)data);
 
 
-                fsIn.Close();
-                cs.Close();
-                fsCrypt.Close();
+                        fsIn.Close();
+                        cs.Close();
+                        fsCrypt.Close();
+                    }
+                }
             }
-            catch
+            catch (Exception ex)
             {
-                throw new Exception("Encryption failed!");
+                throw new Exception("Encryption failed!", ex);
             }
         }
         public string DecryptFile(string inputFile)
