@@ -37,8 +37,6 @@ namespace ALRITRA.Service
             path = Directory.GetCurrentDirectory();
             var osVersion = Environment.OSVersion;
 
-            var astring = osVersion.GetServicePackVersion();
-
             _log.LogFormat(LoggingLevel.Info, "path before service start :" + path);
 
             if (osVersion.IsEqualTo(OsVersion.Win7) || osVersion.IsEqualTo(OsVersion.Win8))

@@ -16,7 +16,5 @@ namespace OsInfo.Extensions
         {
             return os.Platform == PlatformID.Win32NT && os.Version.Major * 10 + os.Version.Minor == (int)version;
         }
-
-        public static string GetServicePackVersion(this OperatingSystem os) { return os.ServicePack; }
     }
 }
