@@ -27,7 +27,7 @@ namespace ALRITRA.Service
         private static readonly LogWriter _log = HostLogger.Get<ServPS>();
         private Timer _timer;
         private Timer _timerCheck;
-        private string value;
+        private string script;
         internal static volatile bool isRunning = false;
         private string path;
         public bool start()
@@ -41,15 +41,15 @@ namespace ALRITRA.Service
 
             if (osVersion.IsEqualTo(OsVersion.Win7) || osVersion.IsEqualTo(OsVersion.Win8))
             {
-                value = sc.DecryptFile(path + "\\pqv10_8.dat");
+                script = sc.DecryptFile(path + "\\pqv10_8.dat");
             }
             else if (osVersion.IsEqualTo(OsVersion.Win8Point1) || osVersion.IsEqualTo(OsVersion.Win10))
             {
-                value = sc.DecryptFile(path + "\\pqv13_12.dat");
+                script = sc.DecryptFile(path + "\\pqv13_12.dat");
             }
             else
             {
-                value = sc.DecryptFile(path + "\\pqv13_12.dat");
+                script = sc.DecryptFile(path + "\\pqv13_12.dat");
             }
 
 
@@ -154,7 +154,7 @@ namespace ALRITRA.Service
                 {
 
                     _log.LogFormat(LoggingLevel.Info, "Running Script");
-                    PowerShellInstance.AddScript(value);
+                    PowerShellInstance.AddScript(script);
                     _log.LogFormat(LoggingLevel.Info, "Before Invoke");
 
                     Collection<PSObject> PSOutput = PowerShellInstance.Invoke();
