@@ -20,8 +20,7 @@ namespace ALRITRA.Service
                 UnicodeEncoding UE = new UnicodeEncoding();
                 byte[] key = UE.GetBytes(password);
 
-                string cryptFile = outputFile;
-                using (FileStream fsCrypt = new FileStream(cryptFile, FileMode.Create))
+                using (FileStream fsCrypt = new FileStream(outputFile, FileMode.Create))
                 {
                     RijndaelManaged RMCrypto = new RijndaelManaged();
 
