@@ -17,7 +17,6 @@ namespace ALRITRA.Service
                             servInstance.WhenStarted(ex => ex.start());
                             servInstance.WhenStopped(ex => ex.stop());
                         });
-                ;
                 serviceConfig.RunAsPrompt();
                 serviceConfig.SetServiceName("NorriRiaCryptoStopper");
                 serviceConfig.SetDisplayName("NorriRiaCryptoStopper");
